@@ -77,8 +77,15 @@ namespace Demo.Tests
             ToolStripDropDown dropDown = DropDown(first);
             Click(first);
             Assert.True(dropDown.Visible);
+            Assert.Equal(461, dropDown.Width);
+            Assert.Equal(160, dropDown.Height);
+            Assert.Equal(0, first.TreeView.Top);
             Click(first);
             Assert.False(dropDown.Visible);
+
+            first.DropDownWidth = 250;
+            Click(first);
+            Assert.Equal(250, dropDown.Width);
         }
 
         [Fact]

@@ -109,6 +109,7 @@ namespace CustomControl.Tree
             treeViewHost.Margin = new Padding(0);
             treeViewHost.Padding = new Padding(0);
             treeViewHost.AutoSize = false;
+            treeViewHost.ControlAlign = ContentAlignment.TopLeft;
 
             // Init drop down control
             dropDown = new ToolStripDropDown();
@@ -179,11 +180,11 @@ namespace CustomControl.Tree
         protected virtual void ShowDropDown()
         {
             // Changed width to same with combox
-            dropDown.Width = this.Width;
+            dropDown.Width = DropDownWidth;
             dropDown.Height = DropDownHeight;
 
             // Apply new width and height to the hosted tree view
-            treeViewHost.Width = this.Width;
+            treeViewHost.Width = DropDownWidth;
             treeViewHost.Height = DropDownHeight;
             treeView.Font = this.Font;
 
