@@ -1,6 +1,7 @@
 using CustomControl.Tree;
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -41,6 +42,7 @@ namespace Demo.Tests
         private static void Click(ComboTreeViewOrganization combo)
         {
             ToolStripDropDown dropDown = DropDown(combo);
+            Cursor.Position = combo.PointToScreen(Point.Empty);
             if (dropDown.Visible)
             {
                 dropDown.Close(ToolStripDropDownCloseReason.AppClicked);
@@ -83,8 +85,13 @@ namespace Demo.Tests
             Click(first);
             Assert.False(dropDown.Visible);
 
+            // A click elsewhere closes it; the next click on the combo opens it again.
+            Click(first);
+            Cursor.Position = form.PointToScreen(Point.Empty);
+            dropDown.Close(ToolStripDropDownCloseReason.AppClicked);
             first.DropDownWidth = 250;
             Click(first);
+            Assert.True(dropDown.Visible);
             Assert.Equal(250, dropDown.Width);
         }
 
@@ -117,7 +124,9 @@ namespace Demo.Tests
         {
             TreeNode a1 = second.Nodes[0].Nodes[0];
 
-            Pick(second, second.Nodes[1].Nodes[1]);
+            Click(second);
+            second.Nodes[1].Expand();
+            Click(second);
             Assert.Equal("A1", second.Text);
 
             Click(second);
@@ -126,8 +135,13 @@ namespace Demo.Tests
             Click(second);
             Assert.Same(a1, second.SelectedNode);
 
+            // A pick while a data object is pending is taken over and ends the pending.
+            second.SelectedNodeData = new Organization() { Id = "a2", Name = "A2" };
             Pick(second, second.Nodes[2].Nodes[2]);
             Assert.Equal("C3", second.Text);
+            second.Nodes[0].Collapse();
+            second.Nodes[0].Expand();
+            Assert.Same(second.Nodes[2].Nodes[2], second.TreeView.SelectedNode);
         }
 
         [Fact]

@@ -287,14 +287,17 @@ namespace CustomControl.Tree
         }
 
         /// <summary>
-        /// Triggered when the drop down panel is closed. Takes over the tree view's selected node unless a data object is still pending.
+        /// Triggered when the drop down panel is closed. Takes over the tree view's selected node unless a data object is still pending
+        /// and no other node was picked. A click on the combo box closes the panel first; then the flag stays set so that the click hides it.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
         protected virtual void OnDropDownClosed(Object sender, ToolStripDropDownClosedEventArgs e)
         {
-            if (toBeSelected == null)
+            dropDownOpen = e.CloseReason == ToolStripDropDownCloseReason.AppClicked && ClientRectangle.Contains(PointToClient(MousePosition));
+            if (toBeSelected == null || treeView.SelectedNode != selectedNode)
             {
+                toBeSelected = null;
                 TreeNode changed = treeView.SelectedNode;
                 WhenTreeNodeChanged(changed);
             }
