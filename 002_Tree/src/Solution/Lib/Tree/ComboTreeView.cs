@@ -288,7 +288,7 @@ namespace CustomControl.Tree
 
         /// <summary>
         /// Triggered when the drop down panel is closed. Takes over the tree view's selected node unless a data object is still pending
-        /// and no other node was picked. A click on the combo box closes the panel first; then the flag stays set so that the click hides it.
+        /// and no other node was picked. A click on the combo box closes the panel first; dropDownOpen then stays set so that the click hides it.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
