@@ -58,7 +58,7 @@ namespace CustomControl.Tree
         /// <summary>
         /// Default displayed member in System.Windows.Forms.ComboBox's selected item
         /// </summary>
-        public virtual String DisplayMember { get; set; } = "Name";
+        public new virtual String DisplayMember { get; set; } = "Name";
 
         /// <summary>
         /// Mouse hoding a relative "toggle" event, to generate this bool identifier control dropdown TreeView show or not
@@ -68,12 +68,12 @@ namespace CustomControl.Tree
         /// <summary>
         /// Set the tree view drop down's height
         /// </summary>
-        public int DropDownHeight { get; set; } = 100;
+        public new int DropDownHeight { get; set; } = 100;
 
         /// <summary>
         /// Set the tree view drop down's width. Default value is System.Windows.Forms.ComboBox's property Width.
         /// </summary>
-        public int DropDownWidth { get; set; } = 100;
+        public new int DropDownWidth { get; set; } = 100;
 
         /// <summary>
         /// Constructor method, arguments must be a System.Windows.Forms.TreeView object
@@ -261,8 +261,8 @@ namespace CustomControl.Tree
         {
             if (selectedNode != null || newValue != null)
             {
-                if ((selectedNode != null && newValue != null) &&
-                    (selectedNode.GetHashCode() == newValue.GetHashCode()) == true)
+                if (selectedNode != null && newValue != null &&
+                    selectedNode.GetHashCode() == newValue.GetHashCode())
                 {
                 }
                 else
@@ -298,8 +298,7 @@ namespace CustomControl.Tree
             if (toBeSelected == null || treeView.SelectedNode != selectedNode)
             {
                 toBeSelected = null;
-                TreeNode changed = treeView.SelectedNode;
-                WhenTreeNodeChanged(changed);
+                WhenTreeNodeChanged(treeView.SelectedNode);
             }
         }
 
