@@ -61,7 +61,7 @@ namespace CustomControl.Tree
         public new virtual String DisplayMember { get; set; } = "Name";
 
         /// <summary>
-        /// Mouse hoding a relative "toggle" event, to generate this bool identifier control dropdown TreeView show or not
+        /// Whether the tree view drop down is open. ToggleDropDown shows or hides the drop down by it.
         /// </summary>
         protected bool dropDownOpen = false;
 
@@ -203,8 +203,8 @@ namespace CustomControl.Tree
         }
 
         /// <summary>
-        /// When mouse hold on combobox the event will be triggerd.
-        /// This event will be toggle to identifier dorpdownopen to show or hide treeview
+        /// Called when the combo box is clicked.
+        /// Shows the tree view drop down when dropDownOpen is not set, otherwise hides it.
         /// </summary>
         protected virtual void ToggleDropDown()
         {
@@ -342,7 +342,7 @@ namespace CustomControl.Tree
         }
 
         /// <summary>
-        /// While the parent combobox width size was changed tha drop down control width aslo will be changed adapt to new size
+        /// When the combo box's size changes, the drop down width follows the new combo box width.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
